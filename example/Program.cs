@@ -1,0 +1,7 @@
+// The start: registers the scenes, begins with "Nick" and runs the frames on each line typed to it.
+using System;
+using UnityEngine;
+
+Scenes.Register();
+Engine.Start("Nick", args.Length > 1 ? int.Parse(args[0]) : 480, args.Length > 1 ? int.Parse(args[1]) : 800);
+while (!Engine.quit && Console.ReadLine() is string line) Engine.Run(line);
