@@ -1,5 +1,4 @@
-// The start: registers the scenes, begins with "Nick" and runs the frames on each line typed to it.
-using System;
+// The start: the scenes, "Nick" first, and the frames run on each line typed.
 using UnityEngine;
 
 Scenes.Register();
