@@ -24,7 +24,7 @@ public class scoring : MonoBehaviour {
 		if (collision.gameObject.tag == "Finish"){
 			Finish_pos = collision.transform.position;
 			score = (int)Mathf.Pow(Vector3.Distance(Init_pos, Finish_pos)*10, 2);
-			global_score = global_score + score;
+			global_score = GameObject.Find("Main Camera").GetComponent<Control>().score + score;
 			if (PlayerPrefs.GetString("sound") == "on"){
 				AudioSource.PlayClipAtPoint(paperscore, Camera.main.transform.position);
 			}
