@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The three scenes, with the names, tags, components and fields that the scripts look up.
+// The scenes, built as the scripts look them up.
 public static class Scenes {
 	static GameObject Box(string name, string tag, float x, float y, float z = 0, float size = 60) {
 		var g = new GameObject(name) { tag = tag };

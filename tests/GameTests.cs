@@ -77,8 +77,8 @@ public class GameTests {
 		Touch("m_Sound");
 		Start();
 		Assert.Equal("offoff", PlayerPrefs.GetString("music") + PlayerPrefs.GetString("sound"));
-		Assert.Equal("m_sound_off", GameObject.Find("m_Sound").GetComponent<Renderer>().material.mainTexture.name);
-		Assert.Contains("music stopped", Screen);
+		Touch("options");
+		Assert.Matches("m_Music m_music_off.*\n.*m_Sound m_sound_off(?s).*music stopped", Screen);
 	}
 
 	[Fact]

@@ -6,7 +6,7 @@ using System.Reflection;
 namespace UnityEngine;
 
 public static class Engine {
-	public static Dictionary<string, Action> levels = new(); // the scenes, built by the start
+	public static Dictionary<string, Action> levels = new();
 	public static bool quit;
 	internal static List<GameObject> objects = new();
 	internal static List<IEnumerator> routines = new();
@@ -99,7 +99,7 @@ public static class Engine {
 		foreach (var t in Each<GUIText>().Where(t => t.enabled)) s += $"text {t.gameObject.name} {t.font?.name}: {t.text}\n";
 		foreach (var t in Each<GUITexture>().Where(t => t.enabled)) s += $"texture {t.gameObject.name} {t.texture?.name} at ({t.place.x + t.place.width / 2:0}, {t.place.y + t.place.height / 2:0}) size {t.place.width}\n";
 		foreach (var c in Each<Collider>().Where(c => c.tag != "Untagged"))
-			if (cam?.Shows(c.transform.position) is Vector2 p) s += $"{c.tag} {c.gameObject.name} at ({p.x:0}, {p.y:0})\n";
+			if (cam?.Shows(c.transform.position) is Vector2 p) s += $"{c.tag} {c.gameObject.name} {c.GetComponent<Renderer>()?.material.mainTexture?.name} at ({p.x:0}, {p.y:0})\n";
 		foreach (var a in Each<AudioSource>()) s += $"{a.gameObject.name} {(a.playing ? "plays" : "stopped")}\n";
 		return s;
 	}
