@@ -19,7 +19,8 @@ public static class Engine {
 		(Screen.width, Screen.height, quit) = (width, height, false);
 		PlayerPrefs.Load(Environment.GetEnvironmentVariable("PREFS") ?? "prefs.txt");
 		Load(first);
-		Run("wait 0.07");
+		Frames(2); // a first scene that loads another shows that one's first frame
+		Console.Write(Show());
 	}
 
 	static void Load(string n) {
@@ -43,7 +44,7 @@ public static class Engine {
 			foreach (var m in scripts) m.Call("Update");
 			foreach (var b in Each<Rigidbody>()) {
 				var was = b.transform.position;
-				var box = b.GetComponent<Collider>();
+				var box = b.gameObject.GetComponent<Collider>();
 				b.velocity += Vector3.down * 9.81f * Time.deltaTime;
 				b.transform.position = was + b.velocity * Time.deltaTime;
 				foreach (var c in Each<Collider>().Where(c => c != box && c.Meets(b.transform.position, box.size) && !c.Meets(was, box.size)))
@@ -94,12 +95,12 @@ public static class Engine {
 	public static string Show() {
 		var s = $"== {scene}\n";
 		var cam = Camera.main;
-		if (cam) s += $"camera {cam.transform.position} angles {cam.transform.eulerAngles}\n";
+		if (cam != null) s += $"camera {cam.transform.position} angles {cam.transform.eulerAngles}\n";
 		foreach (var g in GUI.shown) s += g + "\n";
 		foreach (var t in Each<GUIText>().Where(t => t.enabled)) s += $"text {t.gameObject.name} {t.font?.name}: {t.text}\n";
 		foreach (var t in Each<GUITexture>().Where(t => t.enabled)) s += $"texture {t.gameObject.name} {t.texture?.name} at ({t.place.x + t.place.width / 2:0}, {t.place.y + t.place.height / 2:0}) size {t.place.width}\n";
 		foreach (var c in Each<Collider>().Where(c => c.tag != "Untagged"))
-			if (cam?.Shows(c.transform.position) is Vector2 p) s += $"{c.tag} {c.gameObject.name} {c.GetComponent<Renderer>()?.material.mainTexture?.name} at ({p.x:0}, {p.y:0})\n";
+			if (cam?.Shows(c.transform.position) is Vector2 p) s += $"{c.tag} {c.gameObject.name} {c.gameObject.GetComponent<Renderer>()?.material.mainTexture?.name} at ({p.x:0}, {p.y:0})\n";
 		foreach (var a in Each<AudioSource>()) s += $"{a.gameObject.name} {(a.playing ? "plays" : "stopped")}\n";
 		return s;
 	}
@@ -107,7 +108,6 @@ public static class Engine {
 
 public class Object {
 	public string name;
-	public static implicit operator bool(Object o) => o != null;
 
 	// the clone is placed before its Awake, with its own copy of each component
 	public static Object Instantiate(Object o, Vector3 p, Quaternion r) {
@@ -158,7 +158,6 @@ public class Component : Object {
 	public GUIText guiText => gameObject.guiText;
 	public GUITexture guiTexture => gameObject.guiTexture;
 	public AudioSource audio => gameObject.audio;
-	public T GetComponent<T>() => gameObject.GetComponent<T>();
 	public Component GetComponent(string type) => gameObject.GetComponent(type);
 	internal Component Copy() => (Component)MemberwiseClone();
 	// the scripts' messages are private: called by name
@@ -183,14 +182,14 @@ public class Transform : Component {
 	Vector3 p, e; // relative to the parent, so that children follow it
 
 	public Vector3 position {
-		get => parent ? parent.position + parent.TransformDirection(p) : p;
-		set => p = parent ? parent.Turn(value - parent.position, -1) : value;
+		get => parent != null ? parent.position + parent.TransformDirection(p) : p;
+		set => p = parent != null ? parent.Turn(value - parent.position, -1) : value;
 	}
 
 	// angles add up: exact for a yawing player and its pitching camera
 	public Vector3 eulerAngles {
-		get => parent ? parent.eulerAngles + e : e;
-		set => e = parent ? value - parent.eulerAngles : value;
+		get => parent != null ? parent.eulerAngles + e : e;
+		set => e = parent != null ? value - parent.eulerAngles : value;
 	}
 
 	public void Rotate(Vector3 v) => e += v;
@@ -377,7 +376,7 @@ public static class Physics {
 			}
 			if (near <= far) (hit.collider, distance) = (c, near);
 		}
-		return hit.collider;
+		return hit.collider != null;
 	}
 }
 
