@@ -106,7 +106,7 @@ public class GameTests {
 		Phone("nick\tAnn\nsound\toff");
 		Play();
 		Touch("b_mode");
-		var at = new[] { "240 700 0.4", "240 700 0.1", "444 625 0.15" }.Select(to => {
+		var at = new[] { "240 700 0.4", "240 700 0.1", "444 625 0.15", "240 300 0.1" }.Select(to => {
 			Run("swipe 240 300 " + to, "wait 0.2");
 			var p = Where("paper(Clone)");
 			Run("wait 10");

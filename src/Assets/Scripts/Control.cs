@@ -162,7 +162,7 @@ public class Control : MonoBehaviour {
 		force = magnitude / lastTime;
 		angle = posEnd.x - posIni.x;
 		angle = angle / (screenHeight);
-		angle = angle / magnitude;
+		angle = magnitude > 0 ? angle / magnitude : 0;
 		angle = Mathf.Rad2Deg * Mathf.Atan (angle);
 	}	
 }
