@@ -7,7 +7,7 @@ public class HSController : MonoBehaviour {
 		private string highscoreURL = "http://www.scoreboard.example/display.php";
 
 		void Start () {
-			StartCoroutine(PostScores(PlayerPrefs.GetString("nick"), SystemInfo.deviceUniqueIdentifier.ToString(), PlayerPrefs.GetInt("score")));
+			StartCoroutine(PostScores(PlayerPrefs.GetString("nick"), SystemInfo.deviceUniqueIdentifier, PlayerPrefs.GetInt("score")));
 			StartCoroutine(GetScores());
 		}
 
